@@ -197,26 +197,26 @@ public class GameTests
 		Assert.Equal(2, drops.Length);
 
 		// Player 1 takes one drop as it is; player 2, nearly full, takes the other and is capped at 100.
-		Player(2).GetComponent<PlayerLogic>().life = 99;
-		float[] before = new float[3];
 		foreach (int n in new[] { 1, 2 })
 		{
-			GameObject drop = drops[n - 1];
+			EyeDrop drop = drops[n - 1].GetComponent<EyeDrop>();
 			PlayerLogic logic = Player(n).GetComponent<PlayerLogic>();
-			float quantity = drop.GetComponent<EyeDrop>().quantity;
+			if (n == 2)
+				logic.life = 99;
+			float before = 0;
 			while (drop)
 			{
-				before[n] = logic.life;
+				before = logic.life;
 				Steer(n, drop.transform.position);
 				Do("wait 0.02");
 			}
 			Do($"axis Horizontal{n} 0", $"axis Vertical{n} 0");
-			Assert.Equal(Math.Min(100, before[n] - logic.decLifeFactor + quantity), logic.life, 3);
+			Assert.Equal(Math.Min(100, before - logic.decLifeFactor + drop.quantity), logic.life, 3);
 			Assert.Equal(logic.initialSpeed * (1 + logic.life * 0.8f / 100), Player(n).GetComponent<Movement>().SPEED, 3);
+			Assert.Equal("LaunchPoint", drop.launchPoint.tag);
 		}
 		Assert.Equal(100, Player(2).GetComponent<PlayerLogic>().life);
 		Assert.Equal(2, Printed("sound pickup"));
-		Assert.Equal(3, GameObject.FindGameObjectsWithTag("LaunchPoint").Length);
 
 		// A level with no free launch point switches life off: no drain and no bars.
 		Program.Start();

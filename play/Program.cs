@@ -57,9 +57,11 @@ public static class Program
 		foreach (GameObject g in Engine.objects)
 		{
 			Renderer r = g.renderer;
-			if (r is LineRenderer line && r.enabled)
+			if (r == null || !r.enabled)
+				continue;
+			if (r is LineRenderer line)
 				Console.WriteLine($"  line {line.positions[0]} to {line.positions[1]}, width {line.width:0.00}, colour {r.material.color}");
-			else if (r != null && r.enabled)
+			else
 				Console.WriteLine($"  {g.name} at {g.transform.position}, scale {g.transform.localScale}, rotation {g.transform.rotation}, colour {r.material.color}, texture {r.material.mainTexture}");
 		}
 		foreach (var (what, rect) in Engine.gui)

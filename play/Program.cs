@@ -21,13 +21,13 @@ public static class Program
 	public static void Start()
 	{
 		Engine.Begin(Enumerable.Range(0, 11).Select(i => i == 0 ? ("MainMenu", (Action)MainMenu) : ("Nivel" + i, (Action)Level)).ToArray());
-		eyeDropPrefab = Engine.Prefab(Make("EyeDrop", "EyeDrop", 0, 0, 10, "eyedrop"));
+		eyeDropPrefab = Engine.TakeOut(Make("EyeDrop", "EyeDrop", 0, 0, 10, "eyedrop"));
 		eyeDropPrefab.AddComponent<EyeDrop>();
 		eyeDropPrefab.AddComponent<SphereCollider>().isTrigger = true;
-		explosionPrefab = Engine.Prefab(Make("Explosion", "Untagged", 0, 0, 20, "explosion"));
-		Engine.resources["LevelsData"] = Engine.Prefab(new GameObject("LevelsData"));
+		explosionPrefab = Engine.TakeOut(Make("Explosion", "Untagged", 0, 0, 20, "explosion"));
+		Engine.resources["LevelsData"] = Engine.TakeOut(new GameObject("LevelsData"));
 		Engine.resources["LevelsData"].AddComponent<LevelsLogic>();
-		GameObject audio = Engine.resources["AudioPlayer"] = Engine.Prefab(new GameObject("AudioPlayer"));
+		GameObject audio = Engine.resources["AudioPlayer"] = Engine.TakeOut(new GameObject("AudioPlayer"));
 		audio.AddComponent<AudioSource>();
 		AudioPlayer player = audio.AddComponent<AudioPlayer>();
 		player.startContact = Clip("startContact");

@@ -40,8 +40,8 @@ public abstract class Entity : MonoBehaviour {
 	
 	private void addListeners()
 	{
-		// The director is found by the name "Director". Unsubscribing looks it up the same way.
-		GameDirector director = GameObject.Find ("Director").GetComponent<GameDirector> ();
+		// The director is found by the name "GameDirector". Unsubscribing looks it up the same way.
+		GameDirector director = GameObject.Find ("GameDirector").GetComponent<GameDirector> ();
 		director.changeAllEntitiesState += changeState;
 		director.changeStateToGameObject += changeStateToGameObjectListener;
 		director.changeState += changeStateListener;
@@ -49,7 +49,7 @@ public abstract class Entity : MonoBehaviour {
 	
 	private void removeListeners()
 	{
-		GameDirector director = GameObject.Find ("Director").GetComponent<GameDirector> ();
+		GameDirector director = GameObject.Find ("GameDirector").GetComponent<GameDirector> ();
 		director.changeAllEntitiesState -= changeState;
 		director.changeStateToGameObject -= changeStateToGameObjectListener;
 		director.changeState -= changeStateListener;

@@ -62,18 +62,12 @@ public class Movement : MonoBehaviour {
 			}
 		} else if (movestate == AUTO_MOVE) {
 			Vector3 distance = gameObject.transform.position - rollPoint;
-			// Beyond 20 units the player rolls toward the exit, using the same camera-relative
-			// axes as input.
+			// Beyond 20 units the player rolls toward the exit, in world space.
 			if(distance.magnitude > 20){ // Target calculation
 				float x =(gameObject.transform.position - rollPoint).normalized.x *-1;
 				float z =(gameObject.transform.position - rollPoint).normalized.z *-1;
 				
-				Vector3 forward = cameraTransform.TransformDirection(Vector3.forward);
-				forward.y = 0 ;
-				forward = forward.normalized;						
-				Vector3 right = new Vector3(forward.z,0,-forward.x);
-				
-				walkDirection = x * right + z * forward ;
+				walkDirection = new Vector3(x, 0, z);
 				processWalkDirection(walkDirection, 1.0f);
 			} else if( (gameObject.transform.position - rollPoint).magnitude > 0.5f){ // TargetReach with offset == 0.5f
 				gameObject.transform.Translate(Vector3.zero);

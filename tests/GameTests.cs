@@ -190,6 +190,7 @@ public class GameTests
 		Assert.Empty(GameObject.FindGameObjectsWithTag("EyeDrop"));
 		Do("wait 0.3");
 		GameObject first = GameObject.FindGameObjectsWithTag("EyeDrop").Single();
+		first.GetComponent<EyeDrop>().toDestroy();
 		Assert.Contains(GameObject.FindGameObjectsWithTag("Occupied"), p => Vector3.Distance(p.transform.position, first.transform.position) == 0);
 		Until(() => GameObject.FindGameObjectsWithTag("EyeDrop").Length == 2);
 		Do("wait 5.1");
@@ -244,7 +245,9 @@ public class GameTests
 		Assert.False(Line.enabled);
 
 		Movement[] movements = { Player(1).GetComponent<Movement>(), Player(2).GetComponent<Movement>() };
-		Do("axis Vertical1 1", "axis Vertical2 1");
+		// The camera turned half round: "down" drives them to the exit, and the roll onto it still goes there.
+		GameObject.Find("Main Camera").transform.rotation = Quaternion.AngleAxisRadians(new Vector3(0, 1, 0), (float)Math.PI);
+		Do("axis Vertical1 -1", "axis Vertical2 -1");
 		Until(() => Application.loadedLevelName == "Nivel2");
 		Assert.All(movements, m => Assert.True(m.onElevator && Vector3.Distance(m.transform.position, elevator.transform.position) <= 20));
 

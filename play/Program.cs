@@ -111,7 +111,7 @@ public static class Program
 		GameObject ball = Make("Player" + number, "Player", x, 0, 10, "ball");
 		ball.AddComponent<PlayerLogic>().decLifeFactor = 0.05f;
 		Movement movement = ball.AddComponent<Movement>();
-		movement.SPEED = 1;
+		movement.SPEED = 50;
 		movement.greeneye = new Texture2D { name = "greeneye" };
 		movement.explosionPrefab = explosionPrefab;
 		movement.childTextureObject = Make("Eye" + number, "Untagged", 0, 0, 10, "eye");

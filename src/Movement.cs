@@ -116,7 +116,7 @@ public class Movement : MonoBehaviour {
 		
 		walkDirection =  new Vector3(walkDirection.x *SPEED *onlinefactor, 0f, walkDirection.z * SPEED * onlinefactor);
 		incrementaTextura(walkDirection);				
-		gameObject.transform.Translate(walkDirection);			
+		gameObject.transform.Translate(walkDirection * Time.deltaTime);			
 		
 	}
 	

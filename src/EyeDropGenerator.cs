@@ -73,7 +73,7 @@ public class EyeDropGenerator : MonoBehaviour {
 	{
 		// Occupied spots are counted as live drops. At two, spawning pauses until one is picked
 		// up.
-		if(GameObject.FindGameObjectsWithTag ("Occupied").Length >= MAX_EYEDROPS_AT_SAME_TIME)
+		if(GameObject.FindGameObjectsWithTag (GameDirector.OCCUPIED_POINT_TAG).Length >= MAX_EYEDROPS_AT_SAME_TIME)
 		{
 			canCreateMore = false;
 		}

@@ -34,7 +34,7 @@ public class Movement : MonoBehaviour {
 	}
 
 	public void canMove(){
-		movestate = 0;
+		movestate = PLAYER_MOVE;
 	}
 	
 	// Update is called once per frame

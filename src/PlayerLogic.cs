@@ -24,7 +24,7 @@ public class PlayerLogic : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
-		if (director.getGameState() == 3) {} // If the game is over we don't do anything else
+		if (director.getGameState() == GameDirector.PLAYING) {} // If the game is over we don't do anything else
 	}
 
 	public void rollToPoint (Vector3 point)

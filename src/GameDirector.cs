@@ -91,14 +91,14 @@ public class GameDirector : MonoBehaviour
 		//instantiate singleton "LevelsData"
 		if(!GameObject.Find ("LevelsData")) {
 			// Created only when no object with this name exists in the scene.
-			GameObject gameObject = (GameObject)Instantiate(Resources.Load("LevelsData"));
-			gameObject.name = "LevelsData";
+			GameObject levelsDataObject = (GameObject)Instantiate(Resources.Load("LevelsData"));
+			levelsDataObject.name = "LevelsData";
 		}
 		//instantiate singleton "AudioPlayer" to the static class
 		if (!GameObject.Find("AudioPlayer"))
 		{
-			GameObject gameObject = (GameObject)Instantiate(Resources.Load("AudioPlayer"));
-			gameObject.name = "AudioPlayer";
+			GameObject audioPlayerObject = (GameObject)Instantiate(Resources.Load("AudioPlayer"));
+			audioPlayerObject.name = "AudioPlayer";
 		}
 
 		audioPlayer = GameObject.Find ("AudioPlayer").GetComponent<AudioPlayer>();

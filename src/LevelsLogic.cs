@@ -8,9 +8,8 @@ public class LevelsLogic : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		string chain = Application.loadedLevelName;
 		// Scene names must be five characters then the level number, e.g. "Nivel3" gives 3.
-		currentLevel = int.Parse (chain.Substring(5));
+		currentLevel = int.Parse (Application.loadedLevelName.Substring(5));
 	}
 	
 	// Update is called once per frame

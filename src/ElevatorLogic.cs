@@ -52,6 +52,6 @@ public class ElevatorLogic : MonoBehaviour {
 			collision.gameObject.GetComponent<PlayerLogic>().rollToPoint(transform.position);
 	}
 
-	void OnCollisionStay(Collision Target){
+	void OnCollisionStay(Collision collision){
 	}
 }

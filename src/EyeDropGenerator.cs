@@ -4,24 +4,24 @@ public class EyeDropGenerator : MonoBehaviour {
 
 	private const short MAX_EYEDROPS_AT_SAME_TIME = 2;
 
-	private float startBlockTime;
+	private float startEyedropTime;
 	public GameObject eyeDropPrefab;
-	private bool createBlocks, canCreateMore;
+	private bool createEyedrops, canCreateMore;
 	private GameObject[] launchPoints;
 	private GameDirector director;
 	private float freqVar;
 
 	// Use this for initialization
 	void Start () {
-		startBlockTime = Time.time;
+		startEyedropTime = Time.time;
 		director = GameObject.Find("GameDirector").GetComponent<GameDirector>();
-		createBlocks = false;
+		createEyedrops = false;
 	}
 
 
 	public void startCreateEyedrops(){
-		createBlocks = true;
-		startBlockTime = Time.time;
+		createEyedrops = true;
+		startEyedropTime = Time.time;
 		// With no free spots no drop can ever appear, so the players' life is switched off.
 		if(GameObject.FindGameObjectsWithTag(GameDirector.FREE_POINT_TAG).Length == 0) //if we don't have options to put eyedrops on the scene
 		{
@@ -31,7 +31,7 @@ public class EyeDropGenerator : MonoBehaviour {
 	}
 
 	public void stopCreateEyedrops(){
-		createBlocks = false;
+		createEyedrops = false;
 	}
 	
 	// Update is called once per frame
@@ -39,7 +39,7 @@ public class EyeDropGenerator : MonoBehaviour {
 		if (director.getGameState() == GameDirector.PLAYING && director.timeRunning)
 		{
 			// Waits the base interval plus a random 0 to 4.9 seconds, e.g. 5 + 2.3 = 7.3.
-			if(createBlocks &&  canCreateMore && Time.time - startBlockTime > director.eyeDropFreqBase + freqVar ) {
+			if(createEyedrops &&  canCreateMore && Time.time - startEyedropTime > director.eyeDropFreqBase + freqVar ) {
 				createNewPrefab(eyeDropPrefab, 0);
 				checkCanCreateMore();
 			} 
@@ -48,7 +48,7 @@ public class EyeDropGenerator : MonoBehaviour {
 		{
 			// While the level is starting, the timer keeps restarting so the first wait counts
 			// from the start of play.
-			startBlockTime = Time.time;
+			startEyedropTime = Time.time;
 			canCreateMore = true;
 		}
 	}
@@ -80,7 +80,7 @@ public class EyeDropGenerator : MonoBehaviour {
 		else
 		{
 			canCreateMore = true;
-			startBlockTime = Time.time;
+			startEyedropTime = Time.time;
 			// Integer range 0..49 scaled to 0.0..4.9 seconds.
 			freqVar = Random.Range(0,50)/10f;
 		}
